@@ -9,7 +9,7 @@ namespace Wax9Gui
     {
         TextBox textBox = null;
         TextWriter oldOut;
-        int maxLength = 30 *  1000;
+        int maxLength = 30 * 1000;
 
         public TextBoxStreamWriter(TextBox textBox)
         {
